@@ -319,8 +319,9 @@ namespace ALVIRIO.SDK.PosPrinter
 		/// </summary>
 		private int OnBarcodeData(IntPtr pBarcodeData){
 			// The handler is checked on every scan because the application may detach it at any
-			// time while the native side keeps calling.
-			if(null != BarcodeDataCallback){
+			// time while the native side keeps calling; the copy checked is the one invoked.
+			BarcodeDataCallbackHandler handler = BarcodeDataCallback;
+			if(null != handler){
 				//Add start-stop control flag for issue SAVANNAH-2525
 				if(!warnWhenNoHandler){
 					// Re-arming the flag means the "no handler" warning can be logged again the
@@ -347,7 +348,7 @@ namespace ALVIRIO.SDK.PosPrinter
 
 				// The handler runs synchronously on the thread that invoked the native callback.
 				// This method does not return to the native side until the handler finishes.
-				BarcodeDataCallback(new BarcodeData{ length = castData.Length, data = tempData, reserved = castData.Reserved });
+				handler(new BarcodeData{ length = castData.Length, data = tempData, reserved = castData.Reserved });
 
 				//Add start-stop control flag for issue SAVANNAH-2525
 			}else if(warnWhenNoHandler){
