@@ -331,7 +331,7 @@ namespace ALVIRIO.SDK.PosPrinter
 
 				NativeBarcodeData 	castData;				//Data converted structure
 				// SDK側の数値をUnmanagedで受け取る唯一の方法はStructure Copyであるため、取得する。
-				castData = (NativeBarcodeData)System.Runtime.InteropServices.Marshal.PtrToStructure(pBarcodeData,typeof(NativeBarcodeData));
+				castData = (NativeBarcodeData)Marshal.PtrToStructure(pBarcodeData,typeof(NativeBarcodeData));
 				Byte[] tempData;				//Data conversion variable
 
 				// A zero or negative Length produces an empty array and skips Marshal.Copy, so the
