@@ -150,9 +150,7 @@ namespace ALVIRIO.SDK.PosPrinter
 		public ErrorCode CloseMonPrinter(){
 			// Closing goes straight to statusApi. This class clears no callback and resets no flag
 			// of its own here.
-			ErrorCode returncode = statusApi.CloseMonPrinter();
-
-			return returncode;
+			return statusApi.CloseMonPrinter();
 		}
 
 		/// <summary>
